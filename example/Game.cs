@@ -83,7 +83,7 @@ public static class Game
         {
             var sprite = g.GetComponent<SpriteRenderer>();
             var colour = sprite == null ? g.GetComponent<Camera>()?.backgroundColor.ToString() : sprite.enabled ? sprite.color.ToString() : "hidden";
-            screen.WriteLine($"  {g.name} at {g.transform.position} turned {(g.transform.rotation.angle % 360 + 360) % 360:0} {colour}");
+            screen.WriteLine($"  {g.name} at {g.transform.position} turned {g.transform.rotation.angle:0} {colour}");
         }
         return screen.ToString();
     }

@@ -122,6 +122,7 @@ public class JobTests
         Game.Command("wait 1");
         Assert.InRange(Player.position.x - Camera.position.x, 0f, 1f);
         Game.Command("shoot");
+        Assert.True(Camera.position.x > 3);
         Game.Command("wait 8.5");
         Assert.Equal("MainMenu", Scene);
         Play(false);

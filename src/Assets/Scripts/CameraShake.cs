@@ -30,7 +30,7 @@ public class CameraShake : MonoBehaviour
         {
             x = Random.Range(-1f, 1f) * magnitude;
             y = Random.Range(-1f, 1f) * magnitude;
-            transform.position = new Vector3(x, y, -10f);
+            transform.position = originalPosition + new Vector3(x, y, 0f);
             elapsed += Time.deltaTime;
             magnitude *= magnitudeDecay;
             yield return 0;
