@@ -15,7 +15,7 @@ public class EnemyScript : MonoBehaviour
         playerScript = player.GetComponent<PlayerScript>();
         transform.position = new Vector3(Random.Range(-1, 1) * 10 + 5, Random.Range(-1, 1) * 10 + 5, 0);
         transform.position += new Vector3(Random.Range(-2.5f, 2.5f), Random.Range(-2.5f, 2.5f), 0);
-        transform.rotation = Quaternion.Euler(0, 0, (float)Random.Range(-180, 180));
+        transform.rotation = Quaternion.Euler(0, 0, Random.Range(-180, 180));
     }
 
     // Update is called once per frame
