@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// One test a job of shared/jobs.md, driven through the example's scenes and commands.
+// One test a job of the game, driven through the example's scenes and commands.
 public class JobTests
 {
     static string Scene => SceneManager.GetActiveScene().name;
